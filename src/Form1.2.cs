@@ -4,9 +4,6 @@ using System.Text;
 using System.Windows.Forms;
 using System.Timers;
 using libUsbContorl;
-using libUsbContorl.Common;
-using PT210SDK;
-using LPSDK;
 
 namespace PTtestDemo
 {
