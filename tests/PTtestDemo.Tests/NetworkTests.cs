@@ -10,7 +10,7 @@ namespace PTtestDemo.Tests
     /// <summary>Each command over the network transport, to a printer on 127.0.0.1:9100.</summary>
     public class NetworkTests
     {
-        static byte[] Hex(string bytes) => bytes.Split(' ').Select(b => Convert.ToByte(b, 16)).ToArray();
+        internal static byte[] Hex(string bytes) => bytes.Split(' ').Select(b => Convert.ToByte(b, 16)).ToArray();
 
         /// <summary>Types "name=value;..." into text boxes and combo boxes, or checks radio buttons.</summary>
         static void Enter(Window w, string inputs)
