@@ -70,6 +70,7 @@ namespace PTtestDemo.Tests
                 w.Pick(combo, index);
                 w.Click(button);
                 Assert.Equal(Hex(bytes), printer.Received());
+                Assert.Null(printer.Received());
                 Assert.Empty(w.Messages);
             }
         }
