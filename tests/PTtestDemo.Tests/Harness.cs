@@ -98,10 +98,10 @@ namespace PTtestDemo.Tests
     {
         readonly TcpListener listener = new TcpListener(IPAddress.Loopback, 9100);
 
-        public Printer()
+        public Printer(int backlog = int.MaxValue)
         {
             listener.Server.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
-            listener.Start();
+            listener.Start(backlog);
         }
 
         /// <summary>What the next connection sent until it closed; null when none was made.</summary>

@@ -254,6 +254,25 @@ namespace PTtestDemo.Tests
         }
 
         [Fact]
+        public void PrinterThatNeverAnswersTimesOutAndGetsNothing()
+        {
+            using (var printer = new Printer(0))
+            using (var w = new Window())
+            {
+                using (new System.Net.Sockets.TcpClient("127.0.0.1", 9100))
+                {
+                    w.Network();
+                    Stopwatch time = Stopwatch.StartNew();
+                    w.Click("button5");
+                    Assert.True(time.ElapsedMilliseconds >= 3000);
+                    Assert.Equal(new[] { "Socket timeout, please check the Ethernet connection." }, w.Messages);
+                }
+                Assert.Empty(printer.Received());
+                Assert.Null(printer.Received());
+            }
+        }
+
+        [Fact]
         public void StatusLabelsFollowTheRadioChoices()
         {
             using (var w = new Window())
