@@ -398,7 +398,8 @@ namespace PTtestDemo
             radioButton8.Checked = true;
             radioButton10.Checked = true;
             radioButton13.Checked = true;
-            radioButton3.Checked = true;
+            // With no USB printer found, the network option is chosen instead.
+            (radioButton3.Enabled ? radioButton3 : radioButton2).Checked = true;
 
             radioButton16.Checked = true;
             radioButton18.Checked = true;
@@ -528,12 +529,18 @@ namespace PTtestDemo
         /// <returns>连接成功或失败</returns>
         public bool IPConnect(int IPPort, int timeout)
         {
-            // IPAddress.Parse throws FormatException for text that is not a valid address, and
-            // this method does not catch it. The socket is IPv4 only.
+            // Text that is not a valid address is reported, and nothing is connected. The socket is
+            // IPv4 only.
             string IP = ipAddressControl1.Text;
             int tcpPort = IPPort;
+            IPAddress address;
+            if (!IPAddress.TryParse(IP, out address))
+            {
+                MessageBox.Show("IP address error, please check the IP address.", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error, MessageBoxDefaultButton.Button1);
+                return false;
+            }
             //构成远程节点信息
-            IPEndPoint remoteEP = new IPEndPoint(IPAddress.Parse(IP), tcpPort);
+            IPEndPoint remoteEP = new IPEndPoint(address, tcpPort);
             // The flag is cleared before every attempt, so a result left over from an earlier
             // connection cannot be returned. The callback writes it from a thread-pool thread.
             this.isConn = false;
@@ -645,7 +652,7 @@ namespace PTtestDemo
                 {
                     // If USB was the chosen transport and no device remains, selection moves to
                     // the network option.
-                    radioButton2.Select();
+                    radioButton2.Checked = true;
                 }
             }
         }

@@ -254,6 +254,20 @@ namespace PTtestDemo.Tests
         }
 
         [Fact]
+        public void IncompleteAddressShowsAnErrorAndConnectsNowhere()
+        {
+            using (var printer = new Printer())
+            using (var w = new Window())
+            {
+                w.Network();
+                w["ipAddressControl1"].Text = "127.0.0.";
+                w.Click("button1");
+                Assert.Equal(new[] { "IP address error, please check the IP address." }, w.Messages);
+                Assert.Null(printer.Received());
+            }
+        }
+
+        [Fact]
         public void PrinterThatNeverAnswersTimesOutAndGetsNothing()
         {
             using (var printer = new Printer(0))

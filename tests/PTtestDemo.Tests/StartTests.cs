@@ -16,6 +16,7 @@ namespace PTtestDemo.Tests
                 Assert.Equal(4, ((TabControl)w["tabControl1"]).TabPages.Count);
                 Assert.Equal(new[] { "None" }, ((ComboBox)w["cbb_USBList"]).Items.Cast<string>());
                 Assert.False(w["radioButton3"].Enabled);
+                Assert.True(((RadioButton)w["radioButton2"]).Checked);
 
                 Label notice = (Label)w["label15"];
                 string before = notice.Text;

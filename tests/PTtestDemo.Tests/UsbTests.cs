@@ -54,6 +54,7 @@ namespace PTtestDemo.Tests
                 w.Click("button_searchusb");
                 Assert.Equal(new[] { "None" }, ((ComboBox)w["cbb_USBList"]).Items.Cast<string>());
                 Assert.False(w["radioButton3"].Enabled);
+                Assert.True(((RadioButton)w["radioButton2"]).Checked);
             }
         }
     }
