@@ -756,6 +756,7 @@ namespace PTtestDemo
             }
             catch (Exception ex)
             {
+                Close_Printer();
                 MessageBox.Show("打印时发生错误: " + ex.Message);
             }
         }
@@ -918,6 +919,7 @@ namespace PTtestDemo
             }
             catch (Exception ex)
             {
+                Close_Printer();
                 MessageBox.Show("打印时发生错误: " + ex.Message);
             }
         }

@@ -559,6 +559,11 @@ namespace PTtestDemo
                 // failure is caught, and isConn stays false.
                 MessageBox.Show("Socket timeout, please check the Ethernet connection.", "Timeout", MessageBoxButtons.OK, MessageBoxIcon.Error, MessageBoxDefaultButton.Button1);
             }
+            else if (!this.isConn)
+            {
+                // A refused or failed connection is closed here, because callers skip Close_Printer.
+                this.m_socket.Close();
+            }
             return this.isConn;
         }
 
@@ -706,13 +711,14 @@ namespace PTtestDemo
             {
                 try
                 {
-                    // Socket errors are only logged, and the method then returns false.
+                    // Socket errors are logged and shown, and the method then returns false.
                     m_socket.Send(str);
                     isSend = true;
                 }
                 catch (Exception e)
                 {
                     Console.WriteLine(e.StackTrace.ToString());
+                    MessageBox.Show("Socket send error, please check the Ethernet connection.", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error, MessageBoxDefaultButton.Button1);
                 }
             }
             if (radioButton3.Checked)
@@ -972,6 +978,7 @@ namespace PTtestDemo
             }
             catch (Exception ex)
             {
+                Close_Printer();
                 MessageBox.Show($"发生错误: {ex.Message}");
             }
         }

@@ -48,8 +48,19 @@ namespace libUsbContorl
 
         public void SendData2USB(byte[] data, int length)
         {
-            port.Write(data, 0, length);
-            port.Flush();
+            try
+            {
+                port.Write(data, 0, length);
+                port.Flush();
+            }
+            catch (IOException)
+            {
+                // A device drops the bytes it refused; the file is let go with them, so the close
+                // that follows does not fail on them again.
+                try { port.Close(); } catch (IOException) { }
+                port = null;
+                throw;
+            }
         }
 
         public void CloseUSBPort()
