@@ -42,8 +42,6 @@ namespace PTtestDemo
                 sum |= (byte)(pinStates[i] << (7 - i));
             }
 
-            string binary = Convert.ToString(sum, 2).PadLeft(8, '0');
-
             // 构建打印数据
             byte[] buffer1 = new byte[]
             {
@@ -63,26 +61,24 @@ namespace PTtestDemo
 
         private void button36_Click(object sender, EventArgs e)
         {
-            int[] pd = new int[8];
-            pd[7] = !radioButton32.Checked ? 1 : 0;
-            pd[6] = !radioButton36.Checked ? 1 : 0;
-            pd[5] = !radioButton40.Checked ? 1 : 0;
-            pd[4] = !radioButton44.Checked ? 1 : 0;
-            pd[3] = !radioButton46.Checked ? 1 : 0;
-            pd[2] = !radioButton42.Checked ? 1 : 0;
-            pd[1] = !radioButton38.Checked ? 1 : 0;
-            pd[0] = !radioButton34.Checked? 1 : 0;
+            int[] pinStates = new int[8];
+            pinStates[7] = !radioButton32.Checked ? 1 : 0;
+            pinStates[6] = !radioButton36.Checked ? 1 : 0;
+            pinStates[5] = !radioButton40.Checked ? 1 : 0;
+            pinStates[4] = !radioButton44.Checked ? 1 : 0;
+            pinStates[3] = !radioButton46.Checked ? 1 : 0;
+            pinStates[2] = !radioButton42.Checked ? 1 : 0;
+            pinStates[1] = !radioButton38.Checked ? 1 : 0;
+            pinStates[0] = !radioButton34.Checked? 1 : 0;
 
             // 合并为一个 byte（8位二进制）
             byte sum = 0;
-            for (int i = 0; i < pd.Length; i++)
+            for (int i = 0; i < pinStates.Length; i++)
             {
-                // pd[0] becomes bit 7 and pd[7] bit 0. A bit is set when its radio button is not
-                // checked, so all checked gives 0x00 and none checked gives 0xFF.
-                sum |= (byte)(pd[i] << (7 - i));
+                // pinStates[0] becomes bit 7 and pinStates[7] bit 0. A bit is set when its radio
+                // button is not checked, so all checked gives 0x00 and none checked gives 0xFF.
+                sum |= (byte)(pinStates[i] << (7 - i));
             }
-
-            string binary = Convert.ToString(sum, 2).PadLeft(8, '0');
 
             // 构建打印数据
             byte[] buffer1 = new byte[]

@@ -776,15 +776,12 @@ namespace PTtestDemo
         private void button32_Click(object sender, EventArgs e)//TSPL_2色带模式
         {
             // 获取标签的宽度和高度，以及打印次数
-            if (!int.TryParse(textBox7.Text, out int width) || !int.TryParse(textBox8.Text, out int height) || !int.TryParse(textBox9.Text, out int printCount))
+            if (!int.TryParse(textBox7.Text, out int labelWidthMM) || !int.TryParse(textBox8.Text, out int labelHeightMM) || !int.TryParse(textBox9.Text, out int printCount))
             {
                 // If any of the three boxes fails to parse, nothing is built or sent.
                 MessageBox.Show("请确保输入有效的宽度、高度和打印次数。");
                 return;
             }
-
-            int labelWidthMM = width;
-            int labelHeightMM = height;
 
             // 获取分辨率选项（8点/mm 或 12点/mm）
             int dotsPerMM = radioButton13.Checked ? 8 : 
@@ -834,7 +831,7 @@ namespace PTtestDemo
             }
 
             // 创建碳带
-            string tonerSaving = radioButton5.Checked ? "OFF" : "ON";
+            string ribbonOption = radioButton5.Checked ? "OFF" : "ON";
 
             // 创建剥离
             string peelOption = radioButton12.Checked ? "ON" : "OFF";
@@ -863,7 +860,7 @@ namespace PTtestDemo
             tsplCommand.AppendLine($"DENSITY {printDensity}");
             // RIBBON is OFF when radioButton5 is checked and ON otherwise, including when no
             // button in its group is checked.
-            tsplCommand.AppendLine("SET RIBBON " + tonerSaving);
+            tsplCommand.AppendLine("SET RIBBON " + ribbonOption);
             // Peel, tear and cutter stay OFF unless their own button is checked. When enabled, the
             // cutter gets 1 rather than ON.
             tsplCommand.AppendLine("SET PEEL " + peelOption);

@@ -532,7 +532,6 @@ namespace PTtestDemo
             // Text that is not a valid address is reported, and nothing is connected. The socket is
             // IPv4 only.
             string IP = ipAddressControl1.Text;
-            int tcpPort = IPPort;
             IPAddress address;
             if (!IPAddress.TryParse(IP, out address))
             {
@@ -540,7 +539,7 @@ namespace PTtestDemo
                 return false;
             }
             //构成远程节点信息
-            IPEndPoint remoteEP = new IPEndPoint(address, tcpPort);
+            IPEndPoint remoteEP = new IPEndPoint(address, IPPort);
             // The flag is cleared before every attempt, so a result left over from an earlier
             // connection cannot be returned. The callback writes it from a thread-pool thread.
             this.isConn = false;
@@ -584,7 +583,7 @@ namespace PTtestDemo
             }
             catch (Exception e)
             {
-                Console.WriteLine(e.StackTrace.ToString());
+                Console.WriteLine(e.StackTrace);
                 this.isConn = false;
             }
             finally
@@ -702,9 +701,9 @@ namespace PTtestDemo
         /// <summary>
         /// 发送数据到打印机
         /// </summary>
-        /// <param name="str"></param>
+        /// <param name="data"></param>
         /// <returns></returns>
-        bool SendData_Printer(byte[] str)
+        bool SendData_Printer(byte[] data)
         {
             bool isSend = false;
             if (radioButton2.Checked)
@@ -712,19 +711,19 @@ namespace PTtestDemo
                 try
                 {
                     // Socket errors are logged and shown, and the method then returns false.
-                    m_socket.Send(str);
+                    m_socket.Send(data);
                     isSend = true;
                 }
                 catch (Exception e)
                 {
-                    Console.WriteLine(e.StackTrace.ToString());
+                    Console.WriteLine(e.StackTrace);
                     MessageBox.Show("Socket send error, please check the Ethernet connection.", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error, MessageBoxDefaultButton.Button1);
                 }
             }
             if (radioButton3.Checked)
             {
                 // The USB path reports success without checking any result from the USB layer.
-                SendData2USB(str);
+                SendData2USB(data);
                 isSend = true;
             }
             return isSend;
@@ -787,9 +786,9 @@ namespace PTtestDemo
         /// <summary>
         /// 重新定义 SendData2USB，支持直接传入 byte[]（无需再转换）
         /// </summary>
-        private void SendData2USB(byte[] str)
+        private void SendData2USB(byte[] data)
         {
-            NewUsb.SendData2USB(str, str.Length);
+            NewUsb.SendData2USB(data, data.Length);
         }
 
         /// <summary>
